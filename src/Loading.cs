@@ -1,0 +1,38 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+
+public class Loading : MonoBehaviour {
+
+	void Start () {
+
+		Time.timeScale = 1f;
+
+
+			StartCoroutine (Loadding1 ());
+
+	}
+
+	// Update is called once per frame
+	void Update () {
+
+
+
+	}
+
+	/// <summary>
+	/// Shows the loading screen for 2 seconds before opening the menu.
+	/// </summary>
+	IEnumerator Loadding1() {
+		
+
+		yield return new WaitForSeconds (2f);
+
+		SceneManager.LoadScene ("menu");
+
+	}
+
+}
