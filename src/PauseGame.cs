@@ -20,7 +20,7 @@ public class PauseGame : MonoBehaviour {
 		
 		Time.timeScale = 1f;
 
-		if (PlayerPrefs.GetInt ("SoundCheck") == 0) {
+		if (PlayerPrefs.GetInt ("SoundCheck") != 2) {
 			AudioListener.volume = 1f;
 		}
 	}
@@ -51,9 +51,9 @@ public class PauseGame : MonoBehaviour {
 		Pause = false;
 		Paused.SetActive (false);
 		Debug.Log ("Resumed");
-		// Sound only comes back when SoundCheck is 0, so a muted setting stays muted after
+		// Sound comes back unless SoundCheck is 2, so a muted setting stays muted after
 		// resuming.
-		if (PlayerPrefs.GetInt ("SoundCheck") == 0) {
+		if (PlayerPrefs.GetInt ("SoundCheck") != 2) {
 			AudioListener.volume = 1f;
 		}
 		Time.timeScale = 1f;

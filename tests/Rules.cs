@@ -66,12 +66,16 @@ public class Rules : Fresh {
 		Assert.Equal ("3 / 3", s.Play.CheckText.text);
 	}
 
-	[Fact]
-	public void ResumeBringsSoundBackOnlyWhenSoundCheckIsZero () {
-		PlayScene s = Load (0, 2);
+	[Theory]
+	[InlineData (1, 1f)]
+	[InlineData (2, 0f)]
+	public void StartAndResumeBringSoundBackUnlessSoundCheckIsTwo (int sound, float volume) {
+		AudioListener.volume = 0f;
+		PlayScene s = Load (0, sound);
+		Assert.Equal (volume, AudioListener.volume);
 		s.Pause.PGame ();
 		s.Pause.RGame ();
-		Assert.Equal (0f, AudioListener.volume);
+		Assert.Equal (volume, AudioListener.volume);
 	}
 
 	[Fact]
