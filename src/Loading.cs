@@ -12,7 +12,7 @@ public class Loading : MonoBehaviour {
 		Time.timeScale = 1f;
 
 
-			StartCoroutine (Loadding1 ());
+			StartCoroutine (LoadMenu ());
 
 	}
 
@@ -26,7 +26,7 @@ public class Loading : MonoBehaviour {
 	/// <summary>
 	/// Shows the loading screen for 2 seconds before opening the menu.
 	/// </summary>
-	IEnumerator Loadding1() {
+	IEnumerator LoadMenu() {
 		
 
 		yield return new WaitForSeconds (2f);
