@@ -230,7 +230,7 @@ public class GamePlay : MonoBehaviour {
 
 			StopCoroutine ("TimerCo");
 
-			StartCoroutine ("Anim4");
+			StartCoroutine ("DropOffPassenger");
 
 		}
 
@@ -277,7 +277,7 @@ public class GamePlay : MonoBehaviour {
 			// passengers cannot board before the bus reaches the stop.
 			if (CharBool) {
 
-				StartCoroutine (Anim (Other.gameObject));
+				StartCoroutine (BoardPassenger (Other.gameObject));
 			}
 				
 		}
@@ -286,7 +286,7 @@ public class GamePlay : MonoBehaviour {
 			Debug.Log("in chr");
 			if (CharBool) {
 
-				StartCoroutine (Anim3 (Other.gameObject));
+				StartCoroutine (BoardFinalPassenger (Other.gameObject));
 			}
 
 		}
@@ -295,7 +295,7 @@ public class GamePlay : MonoBehaviour {
 
 			Destroy (Other.gameObject);
 
-			StartCoroutine ("Anim2");
+			StartCoroutine ("WaitForPassenger");
 
 			CharBool = true;
 
@@ -400,7 +400,7 @@ public class GamePlay : MonoBehaviour {
 
 	}
 
-	IEnumerator Anim(GameObject Other){
+	IEnumerator BoardPassenger(GameObject Other){
 	
 		Debug.Log(j + " j ans");
 
@@ -426,7 +426,7 @@ public class GamePlay : MonoBehaviour {
 
 	}
 
-	IEnumerator Anim3(GameObject Other){
+	IEnumerator BoardFinalPassenger(GameObject Other){
 
 		Debug.Log(j + " j ans");
 
@@ -444,7 +444,7 @@ public class GamePlay : MonoBehaviour {
 
 	}
 
-	IEnumerator Anim2(){
+	IEnumerator WaitForPassenger(){
 
 		gameObject.transform.GetComponent<Rigidbody> ().isKinematic = true;
 		gameObject.transform.GetComponent<Rigidbody> ().constraints = RigidbodyConstraints.FreezeAll;
@@ -458,7 +458,7 @@ public class GamePlay : MonoBehaviour {
 
 	}
 
-	IEnumerator Anim4(){
+	IEnumerator DropOffPassenger(){
 
 		StopCoroutine ("TimerCo");
 		BusCamera.SetActive (true);
@@ -549,7 +549,7 @@ public class GamePlay : MonoBehaviour {
 			TimeStart = false;
 			CharBool = true;
 
-			StartCoroutine ("Anim2");
+			StartCoroutine ("WaitForPassenger");
 		}
 
 		if(TimeStart)    {
