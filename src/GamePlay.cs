@@ -22,15 +22,15 @@ public class GamePlay : MonoBehaviour {
 
 	private int Checkpoint;
 	public GameObject[] CheckPoint, Children;
-	private  int i,j,PickdPoints, TotalCheckPoints, TotalChilds;
+	private  int NextCheckPoint,j,PickdPoints, TotalCheckPoints, TotalChilds;
 	Transform CPs, Child;
 	int counter, count;
 	Transform target;
-	bool ColB = true;
+	bool TrafficHitReady = true;
 
 	public GameObject Arrow,ster,tillt;
 
-	private bool GetCh, inst, CharBool;
+	private bool GetCh, inst, PassengerCanBoard;
 
 	void Awake() {
 
@@ -168,12 +168,12 @@ public class GamePlay : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// ColB stays false until Collis ends, so a traffic hit only triggers once every 2 seconds.
+	/// TrafficHitReady stays false until Collis ends, so a traffic hit only triggers once every 2 seconds.
 	/// </summary>
 	void OnCollisionEnter(Collision collision)
 	{
-		if (collision.gameObject.CompareTag ("TrafficCar") && ColB) {
-			ColB = false;
+		if (collision.gameObject.CompareTag ("TrafficCar") && TrafficHitReady) {
+			TrafficHitReady = false;
 			Debug.Log ("Traffic car hit");
 			StartCoroutine ("Collis");
 		}
@@ -242,22 +242,22 @@ public class GamePlay : MonoBehaviour {
 
 		else if (Other.gameObject.CompareTag ("CheckPoint1") ) {
 
-			// Checkpoints must be driven through in child order; the field i indexes the next one,
+			// Checkpoints must be driven through in child order; NextCheckPoint indexes the next one,
 			// and once it reaches the array length further CheckPoint1 triggers are ignored.
-			if (i < CheckPoint.Length) {
+			if (NextCheckPoint < CheckPoint.Length) {
 
 				Destroy (Other.gameObject);
 				
 				counter ++;
 				CheckText.text = counter + " / " + count;
 
-				Destroy (CheckPoint [i]);
-				i++;
+				Destroy (CheckPoint [NextCheckPoint]);
+				NextCheckPoint++;
 
-				if (i < TotalCheckPoints) {
+				if (NextCheckPoint < TotalCheckPoints) {
 
-					target = CheckPoint [i].gameObject.transform;
-					CheckPoint [i].SetActive (true);
+					target = CheckPoint [NextCheckPoint].gameObject.transform;
+					CheckPoint [NextCheckPoint].SetActive (true);
 
 				} 
 
@@ -273,9 +273,9 @@ public class GamePlay : MonoBehaviour {
 
 		else if (Other.gameObject.CompareTag ("chr") ) {
 			Debug.Log("in chr");
-			// CharBool is only set after a CheckPoint2 or by InstExit on drop-off levels, so
+			// PassengerCanBoard is only set after a CheckPoint2 or by InstExit on return-trip levels, so
 			// passengers cannot board before the bus reaches the stop.
-			if (CharBool) {
+			if (PassengerCanBoard) {
 
 				StartCoroutine (BoardPassenger (Other.gameObject));
 			}
@@ -284,7 +284,7 @@ public class GamePlay : MonoBehaviour {
 
 		else if(Other.gameObject.CompareTag ("chr1")){
 			Debug.Log("in chr");
-			if (CharBool) {
+			if (PassengerCanBoard) {
 
 				StartCoroutine (BoardFinalPassenger (Other.gameObject));
 			}
@@ -297,7 +297,7 @@ public class GamePlay : MonoBehaviour {
 
 			StartCoroutine ("WaitForPassenger");
 
-			CharBool = true;
+			PassengerCanBoard = true;
 
 		}
 
@@ -335,7 +335,7 @@ public class GamePlay : MonoBehaviour {
 		yield return new WaitForSeconds (2f);
 
 		Col.SetActive (false);
-		ColB = true;
+		TrafficHitReady = true;
 	}
 
 	IEnumerator Complete(){
@@ -547,7 +547,7 @@ public class GamePlay : MonoBehaviour {
 		// the bus at once.
 		if (LevelCheck == 5 || LevelCheck == 8 || LevelCheck == 11 || LevelCheck == 14) {
 			TimeStart = false;
-			CharBool = true;
+			PassengerCanBoard = true;
 
 			StartCoroutine ("WaitForPassenger");
 		}
